@@ -1,4 +1,4 @@
-// Stand-in for the Bespoke OSC library: UDP, OSC 1.0 messages, blob arguments.
+// Stand-in for the Bespoke OSC library.
 using System;
 using System.Linq;
 using System.Net;
