@@ -37,12 +37,12 @@ namespace Client {
             // access the data from index 0.
             Byte[] data = e.Message.At<Byte[]>(0);
 
-            MemoryStream stream = new MemoryStream(data);
+            using MemoryStream stream = new MemoryStream(data);
 
             // Image.FromStream needs the stream to stay open for as long as the image is used, so
             // the stream is not disposed before Size is read. Bytes that are not a picture format
             // make this throw.
-            Image image = Image.FromStream(stream);
+            using Image image = Image.FromStream(stream);
 
             Console.WriteLine(String.Format("Message Received [{0}]: {1} Image Size: {2}", e.Message.SourceEndPoint.Address, e.Message.Address, image.Size));
         }
