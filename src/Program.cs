@@ -34,17 +34,20 @@ namespace Client {
 
         private static void sOscServer_MessageReceived(Object sender, OscMessageReceivedEventArgs e) {
 
-            // access the data from index 0.
-            Byte[] data = e.Message.At<Byte[]>(0);
+            try {
+                // access the data from index 0.
+                Byte[] data = e.Message.At<Byte[]>(0);
 
-            using MemoryStream stream = new MemoryStream(data);
+                using MemoryStream stream = new MemoryStream(data);
 
-            // Image.FromStream needs the stream to stay open for as long as the image is used, so
-            // the stream is not disposed before Size is read. Bytes that are not a picture format
-            // make this throw.
-            using Image image = Image.FromStream(stream);
+                // Image.FromStream needs the stream to stay open for as long as the image is used, so
+                // the stream is not disposed before Size is read. Bytes that are not a picture format
+                // make this throw.
+                using Image image = Image.FromStream(stream);
 
-            Console.WriteLine(String.Format("Message Received [{0}]: {1} Image Size: {2}", e.Message.SourceEndPoint.Address, e.Message.Address, image.Size));
+                Console.WriteLine(String.Format("Message Received [{0}]: {1} Image Size: {2}", e.Message.SourceEndPoint.Address, e.Message.Address, image.Size));
+            } catch (ArgumentException) {
+            }
         }
 
     }

@@ -6,8 +6,8 @@ poll() { for i in {1..50}; do grep -q $1 $out && return; sleep .2; done; }
     poll Press
     python3 -c "import socket
 b = open('tests/3x2.png', 'rb').read()
-for a in b'other', b'alive':
-    socket.socket(2, 2).sendto(b'/osctest/' + a + b'\0\0,b\0\0' + len(b).to_bytes(4, 'big') + b + bytes(-len(b) % 4), ('127.0.0.1', 5103))"
+for a, x in (b'other', b), (b'alive', b'nope'), (b'alive', b):
+    socket.socket(2, 2).sendto(b'/osctest/' + a + b'\0\0,b\0\0' + len(x).to_bytes(4, 'big') + x + bytes(-len(x) % 4), ('127.0.0.1', 5103))"
     poll Received
     echo
 } | timeout 60 script -qec 'mono src/bin/Debug/net48/Client.exe' /dev/null >$out && [ "$(tr -d '\r' <$out | grep -o 'Client: .*\|Received .*')" = "Client: Udp
